@@ -1,0 +1,24 @@
+namespace Dratavo.ServiceClients
+{
+    public
+    abstract
+    class ServiceUrls
+    {
+        protected
+        ServiceUrls
+        ()
+        { }
+    }
+
+    public
+    abstract
+    class BaseServices
+    {
+        public static ServiceUrls Urls;
+
+        protected
+        BaseServices
+        ()
+        { }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Dratavo.ServiceClients.Contracts {
+	public class ExternalAccountChangedNotification {
+		public ExternalAccountChangeType ChangeType {
+			get;
+			set;
+		}
+		public ExternalAccountContract Account {
+			get;
+			set;
+		}
+	}
+}

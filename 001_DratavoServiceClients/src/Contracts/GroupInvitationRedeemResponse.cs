@@ -1,0 +1,13 @@
+namespace Dratavo.ServiceClients.Contracts {
+	public class GroupInvitationRedeemResponse {
+		public GroupNotification Group {
+			get;
+			set;
+		}
+
+		public System.Guid ChannelID {
+			get;
+			set;
+		}
+	}
+}

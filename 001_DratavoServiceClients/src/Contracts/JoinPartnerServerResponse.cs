@@ -1,0 +1,8 @@
+namespace Dratavo.ServiceClients.Contracts {
+	public class JoinPartnerServerResponse {
+		public GroupNotification Server {
+			get;
+			set;
+		}
+	}
+}

@@ -1,0 +1,13 @@
+namespace Dratavo.ServiceClients.Contracts {
+	public class LoginWithNetworkSessionRequest {
+		public int SiteID {
+			get;
+			set;
+		}
+
+		public string SessionID {
+			get;
+			set;
+		}
+	}
+}

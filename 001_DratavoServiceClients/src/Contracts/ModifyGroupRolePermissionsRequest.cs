@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace Dratavo.ServiceClients.Contracts {
+	public class ModifyGroupRolePermissionsRequest {
+		public Dictionary<GroupPermissions, GroupPermissionState> PermissionsChanges {
+			get;
+			set;
+		}
+	}
+}

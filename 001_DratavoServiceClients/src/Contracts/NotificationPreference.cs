@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+
+namespace Dratavo.ServiceClients.Contracts
+{
+	public enum NotificationPreference
+	{
+		Enabled = 0,
+		Disabled = 1,
+		Filtered = 2
+	}
+}

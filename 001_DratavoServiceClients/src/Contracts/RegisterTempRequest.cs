@@ -1,0 +1,8 @@
+namespace Dratavo.ServiceClients.Contracts {
+	public class RegisterTempRequest {
+		public string Username {
+			get;
+			set;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Dratavo.ServiceClients.Contracts
+{
+	public enum ReleaseType
+	{
+		Debug = 1,
+		Alpha = 2,
+		Beta = 3,
+		Release = 4
+	}
+}

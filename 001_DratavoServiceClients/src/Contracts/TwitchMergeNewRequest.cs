@@ -1,0 +1,8 @@
+namespace Dratavo.ServiceClients.Contracts {
+	public class TwitchMergeNewRequest {
+		public string MergeToken {
+			get;
+			set;
+		}
+	}
+}

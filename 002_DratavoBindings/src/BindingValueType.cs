@@ -1,0 +1,9 @@
+namespace Dratavo.Bindings
+{
+    public enum BindingValueType
+    {
+        Value,
+        TargetNull,
+        Exception
+    }
+}

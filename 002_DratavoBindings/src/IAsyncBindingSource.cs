@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace Dratavo.Bindings
+{
+    public interface IAsyncBindingSource<T> : IBindingSourceBase<T>
+    {
+        Task<T> LatestValue { get; }
+    }
+}

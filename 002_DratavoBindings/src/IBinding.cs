@@ -1,0 +1,11 @@
+namespace Dratavo.Bindings
+{
+    public interface IBinding
+    {
+        bool IsBound { get; }
+
+        void Bind(bool deferUpdateTarget = false);
+        void Unbind();
+        void UpdateTarget();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Dratavo.Bindings
+{
+    internal interface IBindingManagerBinding
+    {
+        bool IsTargetGarbageCollected { get; }
+    }
+}

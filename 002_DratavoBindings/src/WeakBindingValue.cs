@@ -1,0 +1,43 @@
+using System;
+
+namespace Dratavo.Bindings
+{
+    public class WeakBindingValue<T> : BindingValue<T>
+    {
+        private readonly WeakReference _weakReference;
+
+        public override T Value
+        {
+            get
+            {
+                var value = _weakReference.Target;
+                if ( value == null )
+                    return default(T);
+
+                return ( T )value;
+            }
+        }
+
+        public override BindingValueType Type
+        {
+            get
+            {
+                if ( base.Type != BindingValueType.Value )
+                    return base.Type;
+
+                if(!_weakReference.IsAlive)
+                    return BindingValueType.TargetNull;
+
+                return BindingValueType.Value;
+            }
+        }
+
+        public WeakBindingValue( Exception exception ) : this( BindingValueType.Exception, default(T), exception ) { }
+        public WeakBindingValue( T value ) : this( BindingValueType.Value, value, null ) { }
+
+        private WeakBindingValue( BindingValueType type, T value, Exception exception ) : base( type, default(T), exception )
+        {
+            _weakReference = new WeakReference( value );
+        }
+    }
+}
