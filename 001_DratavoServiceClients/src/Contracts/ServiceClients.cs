@@ -477,6 +477,213 @@ namespace Dratavo.ServiceClients.Contracts {
 		public String Name { get; set; }
 	}
 }
+namespace Dratavo.ServiceClients.Contracts {
+	public class AccountRenameRequest {
+		public String Username { get; set; }
+	}
+	public class FindUserAvatarSearchRequest {
+		public String Username { get; set; }
+	}
+	public class FindUserAvatarSearchResult {
+		public Int32 UserID { get; set; }
+		public String Username { get; set; }
+		public String AvatarUrl { get; set; }
+	}
+	public class MarkAvatarInappropriateRequest {
+		public Int32 UserID { get; set; }
+	}
+	public class GetAvatarResult {
+		public AvatarType Type { get; set; }
+		public String EntityID { get; set; }
+		public String Url { get; set; }
+	}
+	public class ImageMetadata {
+		public String Url { get; set; }
+		public Int32 Width { get; set; }
+		public Int32 Height { get; set; }
+	}
+	public class UploadLimitsContract {
+		public Int64 MaxFileSize { get; set; }
+	}
+	public class BugReport {
+		public String Title { get; set; }
+		public String Description { get; set; }
+		public BugReportProcessType ProcessType { get; set; }
+	}
+	public class ClientBugReportAttachmentContract {
+		public String FileName { get; set; }
+		public String Url { get; set; }
+	}
+	public class VoiceHostCallbackRequest {
+		public VoiceHostCallbackType Type { get; set; }
+		public String CallID { get; set; }
+		public Int32[] UserIDs { get; set; }
+	}
+	public class KickUsersFromCallRequest {
+		public String CallID { get; set; }
+		public Int32[] UserIDs { get; set; }
+		public KickReason Reason { get; set; }
+	}
+	public class CheckVoicePermissionsRequest {
+		public Guid GroupID { get; set; }
+		public Int32 RequestorUserID { get; set; }
+		public Int32 AffectedUserID { get; set; }
+	}
+	public class GetModerationStatusResponse {
+		public Boolean IsMuted { get; set; }
+		public Boolean IsDeafened { get; set; }
+	}
+	public class CallNotification {
+		public String CallID { get; set; }
+		public CallType Type { get; set; }
+		public CallMode Mode { get; set; }
+		public String InviteCode { get; set; }
+	}
+	public class ConversationCallRequest {
+		public CallMode Mode { get; set; }
+	}
+	public class AdHocCallRequest {
+		public String Title { get; set; }
+		public CallMode Mode { get; set; }
+	}
+	public class AdHocCallDisplayDetailsResponse {
+		public String Title { get; set; }
+		public String CreatorUsername { get; set; }
+	}
+	public class AutoMatchCallRequest {
+		public Int32 GameID { get; set; }
+		public CallMode Mode { get; set; }
+	}
+	public class HandshakeAutoMatchRequest {
+		public Int32 GameID { get; set; }
+	}
+	public class HandshakeAutoMatchResponse {
+		public CallNotification Call { get; set; }
+	}
+	public class DeafenUserRequest {
+		public Int32 UserID { get; set; }
+		public Boolean Mute { get; set; }
+	}
+	public class MoveUserRequest {
+		public Guid ChannelID { get; set; }
+	}
+	public class ReportGameSessionsRequest {
+		public Int32 GameID { get; set; }
+		public Int32 SessionCount { get; set; }
+	}
+	public class RegisterVersionRequest {
+		public String Version { get; set; }
+		public ReleaseType ReleaseType { get; set; }
+	}
+	public class Feedback {
+		public FeedbackType Type { get; set; }
+		public String Message { get; set; }
+	}
+	public class SearchServersRequest {
+		public String Query { get; set; }
+		public GroupSearchSortType? SortType { get; set; }
+		public Int32? PageNumber { get; set; }
+		public Int32? PageSize { get; set; }
+	}
+	public class ApiGroupSearchContract : PartnerServerInfo {
+	}
+	public class MarkInappropriateRequest {
+		public Guid ServerID { get; set; }
+		public String Reason { get; set; }
+	}
+	public class ImageMetadataResponse {
+		public FileRegion Region { get; set; }
+		public String ImageKey { get; set; }
+		public String Url { get; set; }
+	}
+	public class ExternalGuildContract {
+		public AccountType Type { get; set; }
+		public Int32 GameRegion { get; set; }
+		public String GameServer { get; set; }
+		public String GuildName { get; set; }
+	}
+	public class GuildRankDetailsContract : SyncedGuildRoleName {
+	}
+	public class IdentityMergeStateContract {
+		public IdentityMergeStatus Status { get; set; }
+		public Int32 UserID { get; set; }
+	}
+	public class GroupPrivateConversationContract {
+		public Int32 UserID { get; set; }
+		public String Username { get; set; }
+		public Boolean IsBlocked { get; set; }
+		public Boolean IsHidden { get; set; }
+	}
+	public class UsageProfile {
+		public String ClientVersion { get; set; }
+		public String OperatingSystem { get; set; }
+	}
+	public class EventReportContract {
+		public String Name { get; set; }
+		public Int64 Timestamp { get; set; }
+	}
+	public class StatsPayload {
+		public String MachineName { get; set; }
+		public Int64 Timestamp { get; set; }
+		public Int32 UserCount { get; set; }
+	}
+	public class HostStats {
+		public String MachineName { get; set; }
+		public Int64 Timestamp { get; set; }
+		public Int32 UserCount { get; set; }
+	}
+	public class AggregateStats {
+		public Int64 Timestamp { get; set; }
+		public Int32 UserCount { get; set; }
+	}
+	public class HostStatusContract {
+		public String MachineName { get; set; }
+		public HostStatus Status { get; set; }
+		public HostEnvironment Environment { get; set; }
+	}
+	public class UserReport {
+		public UserReportType Type { get; set; }
+		public Int32 UserID { get; set; }
+		public String Reason { get; set; }
+	}
+	public class UserContract {
+	}
+	public class GroupPollNotification {
+	}
+	public class SyncedServerMembership {
+	}
+	public class GroupNotification {
+	}
+	public class SyncResults {
+	}
+	public class GroupInvitationNotification {
+	}
+	public class GroupSearchTag {
+	}
+	public class GroupSearchModelContract {
+	}
+	public class ExternalCommunitySearchModelContract {
+	}
+	public class ExternalAccountContract {
+	}
+	public class GroupRoleNotification {
+	}
+	public class LoginSession {
+	}
+
+	public enum AvatarType {
+		User = 0,
+		Group = 1
+	}
+	public enum GroupRoleTag {
+	}
+	public enum DevicePlatform {
+	}
+	public enum GroupPermissions {
+	}
+	public enum TwitchMergeStatus {
+	}
+}
 namespace Dratavo.ServiceClients {
 	public interface IServicesLogProvider {
 		void Info (String message);

@@ -1,0 +1,12 @@
+namespace Dratavo.ServiceClients
+{
+    public static
+    class ServiceAuthentication
+    {
+        public static string Token
+        {
+            get;
+            set;
+        }
+    }
+}
