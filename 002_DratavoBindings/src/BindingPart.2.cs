@@ -61,6 +61,12 @@ namespace Dratavo.Bindings
             _onPropertyChanged = WeakDelegate.Create( this, UnboundOnPropertyChanged );
         }
 
+        static BindingPart()
+        {
+            UnboundOnNext = UnboundDelegate.Create<BindingPart<TFrom, TTo>, BindingValue<TFrom>>( x => x.OnNext );
+            UnboundOnPropertyChanged = UnboundDelegate.Create<BindingPart<TFrom, TTo>, object, PropertyChangedEventArgs>( x => x.OnPropertyChanged );
+        }
+
         public void OnNext( TFrom value )
         {
             OnNext(new BindingValue<TFrom>( value ) );
