@@ -260,7 +260,7 @@ namespace Dratavo.ServiceClients
 
                 return (HttpWebResponse)request.GetResponse();
             }
-            catch ( WebException webException )
+            catch ( WebException webException ) when ( webException.Response != null )
             {
                 return (webException.Response as HttpWebResponse);
             }
