@@ -4,37 +4,35 @@ using Dratavo.Bindings;
 
 namespace Dratavo.Bindings.Example
 {
-    public class Channel : INotifyPropertyChanged
+    public abstract class Observable : INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void Raise(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+
+    public class Channel : Observable
     {
         private string _title;
-
-        public event PropertyChangedEventHandler PropertyChanged;
 
         public string Title
         {
             get { return _title; }
-            set
-            {
-                _title = value;
-                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Title"));
-            }
+            set { _title = value; Raise("Title"); }
         }
     }
 
-    public class Call : INotifyPropertyChanged
+    public class Call : Observable
     {
         private Channel _channel;
-
-        public event PropertyChangedEventHandler PropertyChanged;
 
         public Channel Channel
         {
             get { return _channel; }
-            set
-            {
-                _channel = value;
-                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Channel"));
-            }
+            set { _channel = value; Raise("Channel"); }
         }
     }
 
