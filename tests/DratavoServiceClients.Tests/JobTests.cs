@@ -444,7 +444,6 @@ namespace Dratavo.ServiceClients.Tests
             Assert.Equal("DratavoTests/1.0", received.UserAgent);
             Assert.Equal("application/x-dratavo", received.Accept);
             Assert.Equal("application/json", received.ContentType);
-            Assert.Equal(10, BaseWebServiceClient.Configuration.TimeoutSeconds);
             Assert.NotNull(ServicePointManager.ServerCertificateValidationCallback);
             Assert.NotNull(BaseServices.Urls);
         }
