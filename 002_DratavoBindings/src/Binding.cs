@@ -45,8 +45,9 @@ namespace Dratavo.Bindings
         /// </summary>
         /// <param name="source">The source <see href="Dratavo.Bindings.IBindingSource`1"/>.</param>
         /// <param name="target">The target <see href="Dratavo.Bindings.IBindingTarget`1"/>.</param>
-        public Binding(IBindingSource<T> source, IBindingTarget<T> target)
-            : base(source, target)
+        /// <param name="dispatcher">The dispatcher of the target updates; null takes the manager's default.</param>
+        public Binding(IBindingSource<T> source, IBindingTarget<T> target, IBindingDispatcher dispatcher = null)
+            : base(source, target, dispatcher)
         {
             _source = source;
         }

@@ -1,10 +1,10 @@
 /*
  * Holds the lifecycle shared by every binding. It validates source and target and captures the
- * manager's default dispatcher at construction. On Bind it subscribes to the source's change event
- * through a per-instance delegate wrapper, registers with the manager and can update the target at
- * once. Each value goes through the dispatcher to the target. When the target reports it could not
- * take a value, the binding marks its target as collected and unbinds, so a later manager sweep
- * can drop it. Bind and Unbind share one lock and do nothing when repeated.
+ * given dispatcher, else the manager's default one, at construction. On Bind it subscribes to the
+ * source's change event through a per-instance delegate wrapper, registers with the manager and can
+ * update the target at once. Each value goes through the dispatcher to the target. When the target
+ * reports it could not take a value, the binding marks its target as collected and unbinds, so a
+ * later manager sweep can drop it. Bind and Unbind share one lock and do nothing when repeated.
  */
 using System;
 
@@ -47,7 +47,8 @@ namespace Dratavo.Bindings
         /// </summary>
         /// <param name="source">The source <see href="Dratavo.Bindings.IBindingSource`1"/>.</param>
         /// <param name="target">The target <see href="Dratavo.Bindings.IBindingTarget`1"/>.</param>
-        protected BindingBase(IBindingSourceBase<T> source, IBindingTarget<T> target)
+        /// <param name="dispatcher">The dispatcher of the target updates; null takes the manager's default.</param>
+        protected BindingBase(IBindingSourceBase<T> source, IBindingTarget<T> target, IBindingDispatcher dispatcher = null)
         {
             if (source == null)
             {
@@ -64,7 +65,7 @@ namespace Dratavo.Bindings
 
             // The dispatcher is read once here, so a later change to the manager's
             // DefaultBindingDispatcher affects only bindings created afterwards.
-            _dispatcher = BindingManager.Instance.DefaultBindingDispatcher;
+            _dispatcher = dispatcher ?? BindingManager.Instance.DefaultBindingDispatcher;
 
             _dispatchOnValueChanged = WeakDelegate.Create(this, UnboundDispatchOnValueChanged);
         }
@@ -120,14 +121,15 @@ namespace Dratavo.Bindings
                 // reported collected.
                 BindingManager.Instance.Add(this);
 
+                // Marked bound before the first update, so a target that refuses it can unbind.
+                _isBound = true;
+
                 if (!deferUpdateTarget)
                 {
                     // With the default dispatcher this updates the target synchronously while the
                     // lock is still held.
                     UpdateTarget();
                 }
-
-                _isBound = true;
             }
         }
 

@@ -164,9 +164,11 @@ namespace Dratavo.Bindings
         /// <returns></returns>
         public static IBinding Bind<T>(this IBindingTarget<T> target, IBindingSource<T> source, IBindingDispatcher dispatcher = null)
         {
-            // The arguments are reordered and the work is handed to the source-first overload,
-            // which builds and binds a synchronous Binding.
-            return Bind(source, target);
+            // This builds and binds a synchronous Binding as the source-first overload does, with the
+            // requested dispatcher, or the manager's default one when none is given.
+            var binding = new Binding<T>(source, target, dispatcher);
+            binding.Bind(false);
+            return binding;
         }
 
         /// <summary>
