@@ -39,7 +39,7 @@ namespace Dratavo.Bindings
                 case BindingValueType.Exception:
                     return Exception == that.Exception;
                 case BindingValueType.Value:
-                    return ( object )Value == ( object )that.Value;
+                    return Value is ValueType ? Equals( Value, that.Value ) : ( object )Value == ( object )that.Value;
                 default:
                     throw new NotSupportedException( string.Format( "Non-supported {0}: '{1}'", typeof( BindingValueType ).Name, Type ) );
             }

@@ -5,6 +5,7 @@ namespace Dratavo.Bindings
     public class WeakBindingValue<T> : BindingValue<T>
     {
         private readonly WeakReference _weakReference;
+        private readonly object _boxedValueType;
 
         public override T Value
         {
@@ -37,7 +38,9 @@ namespace Dratavo.Bindings
 
         private WeakBindingValue( BindingValueType type, T value, Exception exception ) : base( type, default(T), exception )
         {
-            _weakReference = new WeakReference( value );
+            // A boxed value type has no other reference, so this instance holds it.
+            _boxedValueType = value is ValueType ? ( object )value : null;
+            _weakReference = new WeakReference( _boxedValueType ?? value );
         }
     }
 }
