@@ -35,7 +35,7 @@ namespace Dratavo.Bindings {
 
     private static string GetPropertyNameInternal(LambdaExpression propertyExpression) {
       var memberExpression = propertyExpression.Body as MemberExpression;
-      if (memberExpression == null) {
+      if (memberExpression == null && propertyExpression.Body is UnaryExpression) {
         memberExpression = ((UnaryExpression) propertyExpression.Body).Operand as MemberExpression;
       }
 
@@ -75,7 +75,7 @@ namespace Dratavo.Bindings {
 
     private static string GetPropertyPathInternal(LambdaExpression propertyExpression) {
       var memberExpression = propertyExpression.Body as MemberExpression;
-      if (memberExpression == null) {
+      if (memberExpression == null && propertyExpression.Body is UnaryExpression) {
         memberExpression = ((UnaryExpression) propertyExpression.Body).Operand as MemberExpression;
       }
 
@@ -212,7 +212,7 @@ namespace Dratavo.Bindings {
     }
 
     public static T Not<T>(this T obj, System.Type type) where T : class {
-      return type.IsAssignableFrom(typeof (T)) ? default (T) : obj;
+      return type.IsInstanceOfType(obj) ? default (T) : obj;
     }
 
     public static Expression<Func<TFrom, TTo>> ComposePropertyPaths<TFrom, TMid, TTo>(this Expression<Func<TFrom, TMid>> propertyExpression0, Expression<Func<TMid, TTo>> propertyExpression1, bool allowTrailingMethodCall = false) {
@@ -245,7 +245,7 @@ namespace Dratavo.Bindings {
       var methodCallExpression = currentExpression as MethodCallExpression;
       if (methodCallExpression != null) {
         var targetExpression = BuildBody(remainingExpressions);
-        return Expression.Call(null, methodCallExpression.Method, new[] {targetExpression});
+        return Expression.Call(null, methodCallExpression.Method, new[] {targetExpression}.Concat(methodCallExpression.Arguments.Skip(1)));
       }
 
       throw new NotSupportedException("Expression type was not supported.");
@@ -312,7 +312,13 @@ namespace Dratavo.Bindings {
       private static readonly ConcurrentDictionary<string, Func<TType, TProperty>> _cache = new ConcurrentDictionary<string, Func<TType, TProperty>>();
 
       public static Func<TType, TProperty> GetGetter(Expression<Func<TType, TProperty>> property) {
-        var key = property.GetPropertyPath();
+        // The path stops at an As or Not call, so the key adds the whole expression and each call along it.
+        var key = property.GetPropertyPath() + " " + property;
+        for (var current = property.Body; current is MemberExpression || current is MethodCallExpression; ) {
+          var methodCallExpression = current as MethodCallExpression;
+          key += methodCallExpression == null ? "" : " " + methodCallExpression.Method;
+          current = methodCallExpression == null ? ((MemberExpression) current).Expression : methodCallExpression.Arguments[0];
+        }
         Func<TType, TProperty> value;
         if (_cache.TryGetValue(key, out value)) {
           return value;
