@@ -26,6 +26,9 @@ namespace Dratavo.Bindings {
     private static readonly MethodInfo CreateGetterMethod = typeof(PropertyGetterFactory).GetMethod("CreateWeaklyTypedGetter", BindingFlags.NonPublic | BindingFlags.Static);
 
     private static Func<object, object> CreateGetter(Type type, MethodInfo getterMethod) {
+      if (getterMethod == null) {
+        throw new ArgumentException("The property does not exist or has no getter.", "getterMethod");
+      }
       return (Func<object, object>)CreateGetterMethod.MakeGenericMethod(new [] { type, getterMethod.ReturnType }).Invoke(null, new object[] { getterMethod });
     }
 

@@ -26,6 +26,9 @@ namespace Dratavo.Bindings {
     private static readonly MethodInfo CreateSetterMethod = typeof(PropertySetterFactory).GetMethod("CreateWeaklyTypedSetter", BindingFlags.NonPublic | BindingFlags.Static);
 
     public static Action<object, object> CreateSetter(System.Type type, MethodInfo setterMethod) {
+      if (setterMethod == null) {
+        throw new ArgumentException("The property does not exist or has no setter.", "setterMethod");
+      }
       return (Action<object, object>)CreateSetterMethod.MakeGenericMethod(new [] { type, setterMethod.GetParameters()[0].ParameterType }).Invoke(null, new object[] { setterMethod });
     }
 
