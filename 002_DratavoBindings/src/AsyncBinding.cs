@@ -46,8 +46,9 @@ namespace Dratavo.Bindings
             }
 
             // The continuation reads t.Result, so a faulted or cancelled task throws inside the
-            // continuation and the target is not updated.
-            latestValueTask.ContinueWith(t => DispatchOnValueChanged(t.Result));
+            // continuation, the target is not updated and the error is logged.
+            latestValueTask.ContinueWith(t => DispatchOnValueChanged(t.Result))
+                .ContinueWith(t => Utility.Logger.Error(t.Exception, "Failed UpdateTarget."), TaskContinuationOptions.OnlyOnFaulted);
         }
     }
 }

@@ -91,8 +91,9 @@ namespace Dratavo.Bindings
 
             // Listeners run after the conversion task completes, on whichever thread runs the
             // continuation. A faulted task makes t.Result throw inside the continuation, so
-            // nothing is raised.
-            latestValueTask.ContinueWith(t => RaiseValueChanged(t.Result));
+            // nothing is raised and the error is logged.
+            latestValueTask.ContinueWith(t => RaiseValueChanged(t.Result))
+                .ContinueWith(t => Utility.Logger.Error(t.Exception, "Failed TryConvert."), TaskContinuationOptions.OnlyOnFaulted);
         }
 
         private void RaiseValueChanged(TTo value)
