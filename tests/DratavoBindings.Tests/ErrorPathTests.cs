@@ -57,6 +57,9 @@ namespace Dratavo.Bindings.Tests
             Expression<Func<Person, string>> field = p => p.Field;
             Assert.Throws<ArgumentException>(() => field.GetPropertyName());
             Assert.Throws<ArgumentException>(() => field.GetPropertyPath());
+            Expression<Func<Person, Animal>> notDog = p => p.Pet.Not(typeof(Dog));
+            Assert.Throws<ArgumentException>(() => notDog.GetPropertyName());
+            Assert.Throws<ArgumentException>(() => person.GetValue(notDog));
         }
 
         [Fact]
@@ -123,6 +126,8 @@ namespace Dratavo.Bindings.Tests
 
             Expression<Func<Person, string>> path = p => p.Pet.As<Dog>().Name;
             Assert.Equal(typeof(Dog), path.GetPropertyPathParts()[0].TypeCast);
+            Assert.Null(person.Pet.Not(typeof(Dog)));
+            Assert.Same(person.Pet, person.Pet.Not(typeof(Cat)).Not(typeof(Address)));
         }
 
         [Fact]

@@ -60,6 +60,11 @@ namespace Dratavo.Bindings.Tests
             source.Dispose();
             person.Address.City = "Paris";
             Assert.Equal(3, seen.Count);
+
+            var five = new WeakBindingValue<int>(5);
+            GC.Collect();
+            Assert.Equal(5, five.Value);
+            Assert.True(five.IsSameAs(new BindingValue<int>(5)));
         }
 
         [Fact]
@@ -88,6 +93,13 @@ namespace Dratavo.Bindings.Tests
 
             Assert.True(byDelegate.IsBound && byTarget.IsBound);
             Assert.Equal(new[] { "Cid", "target Cid", "Dan", "target Dan" }, seen);
+
+            var dispatcher = new QueueDispatcher();
+            var queued = new RecordingTarget<string>();
+            queued.Bind(BindingSource.Create(person, p => p.Name), dispatcher);
+            Assert.Empty(queued.Values);
+            dispatcher.Pending.Dequeue()();
+            Assert.Equal(new[] { "Dan" }, queued.Values);
         }
 
         [Fact]
@@ -168,6 +180,11 @@ namespace Dratavo.Bindings.Tests
             Assert.Equal("Rome", city.Source.GetValue(city.Path));
             Assert.Equal(new[] { "Rome" }, seen);
             Assert.Equal("Rome", source.LatestValue);
+
+            var notDog = DataContext.Create(person, p => p.Pet).Concat(a => a.Not(typeof(Dog)));
+            var petName = new BindingSource<Person, Animal, string>(notDog, a => a.Name);
+            person.Pet = new Cat { Name = "Tom" };
+            Assert.Equal("Tom", petName.LatestValue);
         }
 
         private class QueueDispatcher : IBindingDispatcher
@@ -255,6 +272,12 @@ namespace Dratavo.Bindings.Tests
 
             PropertySetterFactory.BuildSetter(typeof(Address), "City")(person.Address, "Rome");
             Assert.Equal("Rome", PropertyGetterFactory.BuildGetter(typeof(Address), "City")(person.Address));
+
+            var owner = new Person { Name = "Ann", Pet = new Cat { Name = "Tom" } };
+            Expression<Func<Person, string>> dogName = p => p.Pet.As<Dog>().Name;
+            dogName.GetGetter();
+            Assert.Equal("Ann", owner.GetValue(p => p.Name));
+            Assert.Equal("Tom", owner.GetValue(p => p.Pet.As<Cat>().Name));
         }
 
         [Fact]
