@@ -170,7 +170,8 @@ namespace Dratavo.ServiceClients
                 if ( response == null )
                     return new ServiceResponse( HttpStatusCode.InternalServerError );
 
-                return new ServiceResponse( response.StatusCode );
+                using ( response )
+                    return new ServiceResponse( response.StatusCode );
             }
             catch ( Exception e )
             {
