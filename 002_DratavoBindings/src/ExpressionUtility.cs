@@ -312,7 +312,8 @@ namespace Dratavo.Bindings {
       private static readonly ConcurrentDictionary<string, Func<TType, TProperty>> _cache = new ConcurrentDictionary<string, Func<TType, TProperty>>();
 
       public static Func<TType, TProperty> GetGetter(Expression<Func<TType, TProperty>> property) {
-        // The path stops at an As or Not call, so the key adds the whole expression and each call along it.
+        // GetPropertyPath refuses what is not a property path, but stops at an As or Not call, so the
+        // key adds the whole expression and each call along it with its type arguments.
         var key = property.GetPropertyPath() + " " + property;
         for (var current = property.Body; current is MemberExpression || current is MethodCallExpression; ) {
           var methodCallExpression = current as MethodCallExpression;
