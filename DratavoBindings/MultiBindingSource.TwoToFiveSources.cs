@@ -125,12 +125,12 @@ namespace Dratavo.Bindings
         /// </summary>
         private void OnValueChanged0(TFrom bindingValue)
         {
-            var laterstValue = TryConvert(
+            var convertedValue = TryConvert(
                 bindingValue, Source1.LatestValue, 
                 Source2.LatestValue, Source3.LatestValue,
                 Source4.LatestValue);
 
-            RaiseValueChanged(laterstValue);
+            RaiseValueChanged(convertedValue);
         }
 
         /// <summary>
@@ -147,11 +147,11 @@ namespace Dratavo.Bindings
         /// </summary>
         private void OnValueChanged1(TFrom1 bindingValue)
         {
-            var laterstValue = TryConvert(
+            var convertedValue = TryConvert(
                 Source0.LatestValue, bindingValue, 
                 Source2.LatestValue, Source3.LatestValue,
                 Source4.LatestValue);
-            RaiseValueChanged(laterstValue);
+            RaiseValueChanged(convertedValue);
         }
 
         /// <summary>
@@ -168,11 +168,11 @@ namespace Dratavo.Bindings
         /// </summary>
         private void OnValueChanged2(TFrom2 bindingValue)
         {
-            var laterstValue = TryConvert(
+            var convertedValue = TryConvert(
                 Source0.LatestValue, Source1.LatestValue,
                 bindingValue, Source3.LatestValue,
                 Source4.LatestValue);
-            RaiseValueChanged(laterstValue);
+            RaiseValueChanged(convertedValue);
         }
 
         /// <summary>
@@ -189,11 +189,11 @@ namespace Dratavo.Bindings
         /// </summary>
         private void OnValueChanged3(TFrom3 bindingValue)
         {
-            var laterstValue = TryConvert(
+            var convertedValue = TryConvert(
                 Source0.LatestValue, Source1.LatestValue,
                 Source2.LatestValue, bindingValue,
                 Source4.LatestValue);
-            RaiseValueChanged(laterstValue);
+            RaiseValueChanged(convertedValue);
         }
 
         /// <summary>
@@ -210,11 +210,11 @@ namespace Dratavo.Bindings
         /// </summary>
         private void OnValueChanged4(TFrom4 bindingValue)
         {
-            var laterstValue = TryConvert(
+            var convertedValue = TryConvert(
                 Source0.LatestValue, Source1.LatestValue,
                 Source2.LatestValue, Source3.LatestValue,
                 bindingValue);
-            RaiseValueChanged(laterstValue);
+            RaiseValueChanged(convertedValue);
         }
 
         /// <summary>
@@ -406,10 +406,10 @@ namespace Dratavo.Bindings
         /// </summary>
         private void OnValueChanged0(TFrom bindingValue)
         {
-            var laterstValue = TryConvert(
+            var convertedValue = TryConvert(
                 bindingValue, Source1.LatestValue, 
                 Source2.LatestValue, Source3.LatestValue);
-            RaiseValueChanged(laterstValue);
+            RaiseValueChanged(convertedValue);
         }
 
         /// <summary>
@@ -426,10 +426,10 @@ namespace Dratavo.Bindings
         /// </summary>
         private void OnValueChanged1(TFrom1 bindingValue)
         {
-            var laterstValue = TryConvert(
+            var convertedValue = TryConvert(
                 Source0.LatestValue, bindingValue, 
                 Source2.LatestValue, Source3.LatestValue);
-            RaiseValueChanged(laterstValue);
+            RaiseValueChanged(convertedValue);
         }
 
         /// <summary>
@@ -446,10 +446,10 @@ namespace Dratavo.Bindings
         /// </summary>
         private void OnValueChanged2(TFrom2 bindingValue)
         {
-            var laterstValue = TryConvert(
+            var convertedValue = TryConvert(
                 Source0.LatestValue, Source1.LatestValue,
                 bindingValue, Source3.LatestValue);
-            RaiseValueChanged(laterstValue);
+            RaiseValueChanged(convertedValue);
         }
 
         /// <summary>
@@ -466,10 +466,10 @@ namespace Dratavo.Bindings
         /// </summary>
         private void OnValueChanged3(TFrom3 bindingValue)
         {
-            var laterstValue = TryConvert(
+            var convertedValue = TryConvert(
                 Source0.LatestValue, Source1.LatestValue,
                 Source2.LatestValue, bindingValue);
-            RaiseValueChanged(laterstValue);
+            RaiseValueChanged(convertedValue);
         }
 
         /// <summary>
@@ -643,10 +643,10 @@ namespace Dratavo.Bindings
         /// </summary>
         private void OnValueChanged0(TFrom bindingValue)
         {
-            var laterstValue = TryConvert(
+            var convertedValue = TryConvert(
                 bindingValue, Source1.LatestValue, Source2.LatestValue);
 
-            RaiseValueChanged(laterstValue);
+            RaiseValueChanged(convertedValue);
         }
 
         /// <summary>
@@ -663,9 +663,9 @@ namespace Dratavo.Bindings
         /// </summary>
         private void OnValueChanged1(TFrom1 bindingValue)
         {
-            var laterstValue = TryConvert(
+            var convertedValue = TryConvert(
                 Source0.LatestValue, bindingValue, Source2.LatestValue);
-            RaiseValueChanged(laterstValue);
+            RaiseValueChanged(convertedValue);
         }
 
         /// <summary>
@@ -682,9 +682,9 @@ namespace Dratavo.Bindings
         /// </summary>
         private void OnValueChanged2(TFrom2 bindingValue)
         {
-            var laterstValue = TryConvert(
+            var convertedValue = TryConvert(
                 Source0.LatestValue, Source1.LatestValue, bindingValue);
-            RaiseValueChanged(laterstValue);
+            RaiseValueChanged(convertedValue);
         }
 
         /// <summary>
@@ -840,8 +840,8 @@ namespace Dratavo.Bindings
         /// </summary>
         private void OnValueChanged0(TFrom bindingValue)
         {
-            var laterstValue = TryConvert(bindingValue, Source1.LatestValue);
-            RaiseValueChanged(laterstValue);
+            var convertedValue = TryConvert(bindingValue, Source1.LatestValue);
+            RaiseValueChanged(convertedValue);
         }
 
         /// <summary>
@@ -858,8 +858,8 @@ namespace Dratavo.Bindings
         /// </summary>
         private void OnValueChanged1(TFrom1 bindingValue)
         {
-            var laterstValue = TryConvert(Source0.LatestValue, bindingValue);
-            RaiseValueChanged(laterstValue);
+            var convertedValue = TryConvert(Source0.LatestValue, bindingValue);
+            RaiseValueChanged(convertedValue);
         }
 
         /// <summary>

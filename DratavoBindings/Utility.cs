@@ -169,9 +169,9 @@ namespace Dratavo.Bindings {
         return null;
       }
 
-      var action2 = action.Target as TWeak;
-      if (action2 != null) {
-        return action2;
+      var weakDelegate = action.Target as TWeak;
+      if (weakDelegate != null) {
+        return weakDelegate;
       }
 
       return create(action);
