@@ -34,7 +34,7 @@ namespace Dratavo.Bindings
         {
             get
             {
-                return string.Format("AnonymousBindingTarget");
+                return "AnonymousBindingTarget";
             }
         }
 
