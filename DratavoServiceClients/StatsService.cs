@@ -32,7 +32,7 @@ namespace Dratavo.ServiceClients
         GetHostStats
         ( long startTimestamp )
         {
-            return Get<HostStats[]>( $"stats/host-stats" + $"?startTimestamp={startTimestamp}" );
+            return Get<HostStats[]>( $"stats/host-stats?startTimestamp={startTimestamp}" );
         }
 
         public
@@ -40,7 +40,7 @@ namespace Dratavo.ServiceClients
         GetAggretateStats
         ( long startTimestamp )
         {
-            return Get<AggregateStats[]>( $"stats/aggregate-stats" + $"?startTimestamp={startTimestamp}" );
+            return Get<AggregateStats[]>( $"stats/aggregate-stats?startTimestamp={startTimestamp}" );
         }
         
         public
