@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Dratavo.Bindings.Tests
 {
-    /// <summary>The rules and error paths that the binding jobs rest on.</summary>
+    /// <summary>The rules and error paths that the binding library's uses rest on.</summary>
     public class ErrorPathTests
     {
         private static int Throws(string value) { throw new InvalidOperationException("no"); }

@@ -26,8 +26,8 @@ namespace Dratavo.ServiceClients.Tests
     /// <summary>Starts a test server for each test and resets the library's static state after it.</summary>
     public abstract class ServerTests : IDisposable
     {
-        protected const string G = "11111111-2222-3333-4444-555555555555";
-        protected static readonly Guid Group = new Guid(G);
+        protected const string GroupText = "11111111-2222-3333-4444-555555555555";
+        protected static readonly Guid Group = new Guid(GroupText);
         protected readonly TestServer Server = new TestServer();
 
         public void Dispose()
@@ -40,8 +40,8 @@ namespace Dratavo.ServiceClients.Tests
         }
     }
 
-    /// <summary>One test a job of the service clients (S1 to S22), against a local test server.</summary>
-    public class JobTests : ServerTests
+    /// <summary>One test a use of the service clients, against a local test server.</summary>
+    public class UsageTests : ServerTests
     {
 
         private static void AllSucceeded(params ServiceResponse[] responses)
@@ -50,7 +50,7 @@ namespace Dratavo.ServiceClients.Tests
         }
 
         [Fact]
-        public void S1_AccountRename()
+        public void AccountRename()
         {
             var response = new AccountApiService(Server.Url).AccountRename(5, new AccountRenameRequest { Username = "neo" });
 
@@ -59,7 +59,7 @@ namespace Dratavo.ServiceClients.Tests
         }
 
         [Fact]
-        public void S2_AvatarModeration()
+        public void AvatarModeration()
         {
             Server.Answer("POST /avatars/api/quarantine/users/search", "[{\"UserID\":5,\"Username\":\"neo\",\"AvatarUrl\":\"a.png\"}]");
             Server.Answer("GET /avatars/api/5", "[{\"Type\":1,\"EntityID\":\"5\",\"Url\":\"b.png\"}]");
@@ -91,7 +91,7 @@ namespace Dratavo.ServiceClients.Tests
         }
 
         [Fact]
-        public void S3_UploadLimits()
+        public void UploadLimits()
         {
             Server.Answer("GET /upload-limits", "{\"MaxFileSize\":1048576}");
 
@@ -102,7 +102,7 @@ namespace Dratavo.ServiceClients.Tests
         }
 
         [Fact]
-        public void S4_BugReports()
+        public void BugReports()
         {
             Server.Answer("GET /bugs/api/reports/9/attachments", "[{\"FileName\":\"log.txt\",\"Url\":\"l\"}]");
 
@@ -115,7 +115,7 @@ namespace Dratavo.ServiceClients.Tests
         }
 
         [Fact]
-        public void S5_Calls()
+        public void Calls()
         {
             const string call = "{\"CallID\":\"k\",\"Type\":1,\"Mode\":2,\"InviteCode\":\"inv\"}";
             Server.Answer("POST /calls/conversations/c1", call);
@@ -153,7 +153,7 @@ namespace Dratavo.ServiceClients.Tests
         }
 
         [Fact]
-        public void S6_CallModeration()
+        public void CallModeration()
         {
             var service = new CallsService(Server.Url);
 
@@ -172,12 +172,12 @@ namespace Dratavo.ServiceClients.Tests
                 "POST /calls/c/moderation/deafened-users {\"UserID\":4,\"Mute\":true}",
                 "DELETE /calls/c/moderation/deafened-users/4?unmute=True",
                 "DELETE /calls/c/moderation/4",
-                "POST /calls/" + G + "/moderation/4/move {\"ChannelID\":\"" + G + "\"}",
+                "POST /calls/" + GroupText + "/moderation/4/move {\"ChannelID\":\"" + GroupText + "\"}",
             }, Server.Lines);
         }
 
         [Fact]
-        public void S7_GameSessions()
+        public void GameSessions()
         {
             var service = new CallsService(Server.Url);
 
@@ -193,10 +193,10 @@ namespace Dratavo.ServiceClients.Tests
         }
 
         [Fact]
-        public void S8_VoiceHostAdministration()
+        public void VoiceHostAdministration()
         {
             Server.Answer("POST /calls/api/check-permissions/kick", "", 403);
-            Server.Answer("GET /calls/api/moderation-status/" + G + "/4", "{\"IsMuted\":true,\"IsDeafened\":false}");
+            Server.Answer("GET /calls/api/moderation-status/" + GroupText + "/4", "{\"IsMuted\":true,\"IsDeafened\":false}");
             var service = new CallsAdminService(Server.Url);
             var check = new CheckVoicePermissionsRequest { GroupID = Group, RequestorUserID = 1, AffectedUserID = 4 };
 
@@ -211,7 +211,7 @@ namespace Dratavo.ServiceClients.Tests
             Assert.Equal(HttpStatusCode.Forbidden, kick.StatusCode);
             Assert.False(kick.Success);
             Assert.True(status.Response.IsMuted);
-            var body = "{\"GroupID\":\"" + G + "\",\"RequestorUserID\":1,\"AffectedUserID\":4}";
+            var body = "{\"GroupID\":\"" + GroupText + "\",\"RequestorUserID\":1,\"AffectedUserID\":4}";
             Assert.Equal(new[]
             {
                 "POST /calls/api/host-callback {\"Type\":2,\"CallID\":\"k\",\"UserIDs\":[1,2]}",
@@ -219,12 +219,12 @@ namespace Dratavo.ServiceClients.Tests
                 "POST /calls/api/check-permissions/mute " + body,
                 "POST /calls/api/check-permissions/deafen " + body,
                 "POST /calls/api/check-permissions/kick " + body,
-                "GET /calls/api/moderation-status/" + G + "/4",
+                "GET /calls/api/moderation-status/" + GroupText + "/4",
             }, Server.Lines);
         }
 
         [Fact]
-        public void S9_ClientVersion()
+        public void ClientVersion()
         {
             var response = new ClientVersionService(Server.Url).RegisterClientVersion(new RegisterVersionRequest { Version = "1.2", ReleaseType = ReleaseType.Beta });
 
@@ -233,7 +233,7 @@ namespace Dratavo.ServiceClients.Tests
         }
 
         [Fact]
-        public void S10_Feedback()
+        public void Feedback()
         {
             var response = new FeedbackService(Server.Url).Report(new Feedback { Type = FeedbackType.Negative, Message = "echo" });
 
@@ -242,9 +242,9 @@ namespace Dratavo.ServiceClients.Tests
         }
 
         [Fact]
-        public void S11_ServerAdministration()
+        public void ServerAdministration()
         {
-            Server.Answer("POST /groups/api/discover/search", "[{\"GroupID\":\"" + G + "\",\"GroupTitle\":\"Guild\",\"MemberCount\":12}]");
+            Server.Answer("POST /groups/api/discover/search", "[{\"GroupID\":\"" + GroupText + "\",\"GroupTitle\":\"Guild\",\"MemberCount\":12}]");
             var service = new GroupsApiService(Server.Url);
 
             var found = service.SearchGroups(new SearchServersRequest { Query = "gu", SortType = GroupSearchSortType.MemberCount, PageSize = 10 });
@@ -262,18 +262,18 @@ namespace Dratavo.ServiceClients.Tests
             Assert.Equal(new[]
             {
                 "POST /groups/api/discover/search {\"Query\":\"gu\",\"SortType\":2,\"PageNumber\":null,\"PageSize\":10}",
-                "POST /groups/api/" + G + "/featured true",
-                "POST /groups/api/" + G + "/members/owners 4",
+                "POST /groups/api/" + GroupText + "/featured true",
+                "POST /groups/api/" + GroupText + "/members/owners 4",
                 "POST /groups/api/vanity-urls/blacklists [\"bad\"]",
                 "POST /groups/api/vanity-urls/reserves [\"ours\"]",
-                "POST /groups/api/vanity-urls/groups/" + G + " \"guild\"",
-                "POST /groups/api/discover/quarantine {\"ServerID\":\"" + G + "\",\"Reason\":\"spam\"}",
-                "POST /groups/api/discover/quarantine/" + G,
+                "POST /groups/api/vanity-urls/groups/" + GroupText + " \"guild\"",
+                "POST /groups/api/discover/quarantine {\"ServerID\":\"" + GroupText + "\",\"Reason\":\"spam\"}",
+                "POST /groups/api/discover/quarantine/" + GroupText,
             }, Server.Lines);
         }
 
         [Fact]
-        public void S12_ImageAdministration()
+        public void ImageAdministration()
         {
             Server.Answer("GET /images/api/EU/key", "{\"Region\":3,\"ImageKey\":\"key\",\"Url\":\"i.png\"}");
             var service = new ImagesAdminService(Server.Url);
@@ -284,7 +284,7 @@ namespace Dratavo.ServiceClients.Tests
         }
 
         [Fact]
-        public void S13_LinkedGuilds()
+        public void LinkedGuilds()
         {
             Server.Answer("GET /linked-guilds/WorldOfWarcraft",
                 "[{\"GuildInfo\":{\"Type\":3,\"GameRegion\":1,\"GameServer\":\"Stormrage\",\"GuildName\":\"Owls\"},\"Ranks\":[{\"Tag\":0,\"Name\":\"Officer\"}]}]");
@@ -300,14 +300,14 @@ namespace Dratavo.ServiceClients.Tests
             Assert.Equal("Officer", guilds[0].Ranks[0].Name);
             Assert.Equal(new[]
             {
-                "POST /linked-guilds/WorldOfWarcraft/1/Stormrage/Owls/links/" + G + " {\"Roles\":[{\"Tag\":0,\"Name\":\"Officer\"}]}",
-                "DELETE /linked-guilds/WorldOfWarcraft/1/Stormrage/Owls/links/" + G,
+                "POST /linked-guilds/WorldOfWarcraft/1/Stormrage/Owls/links/" + GroupText + " {\"Roles\":[{\"Tag\":0,\"Name\":\"Officer\"}]}",
+                "DELETE /linked-guilds/WorldOfWarcraft/1/Stormrage/Owls/links/" + GroupText,
                 "GET /linked-guilds/WorldOfWarcraft",
             }, Server.Lines);
         }
 
         [Fact]
-        public void S14_TwitchIdentities()
+        public void TwitchIdentities()
         {
             Server.Answer("POST /logins/api/provisioned/twitch/t1", "{\"Status\":1,\"UserID\":5}");
             var service = new LoginApiService(Server.Url);
@@ -321,21 +321,21 @@ namespace Dratavo.ServiceClients.Tests
         }
 
         [Fact]
-        public void S15_ServerPrivateMessages()
+        public void ServerPrivateMessages()
         {
-            Server.Answer("GET /groups/" + G + "/private-messages", "[{\"UserID\":4,\"Username\":\"neo\",\"IsBlocked\":true,\"IsHidden\":false}]");
+            Server.Answer("GET /groups/" + GroupText + "/private-messages", "[{\"UserID\":4,\"Username\":\"neo\",\"IsBlocked\":true,\"IsHidden\":false}]");
             var service = new PrivateMessagesService(Server.Url);
 
             var all = service.GetAll(Group).Response;
             AllSucceeded(service.Block(Group, 4), service.Unblock(Group, 4), service.Hide(Group, 4), service.Unhide(Group, 4));
 
             Assert.True(all[0].IsBlocked);
-            var path = "POST /groups/" + G + "/private-messages/4/";
-            Assert.Equal(new[] { "GET /groups/" + G + "/private-messages", path + "block", path + "unblock", path + "hide", path + "unhide" }, Server.Lines);
+            var path = "POST /groups/" + GroupText + "/private-messages/4/";
+            Assert.Equal(new[] { "GET /groups/" + GroupText + "/private-messages", path + "block", path + "unblock", path + "hide", path + "unhide" }, Server.Lines);
         }
 
         [Fact]
-        public void S16_Reporting()
+        public void Reporting()
         {
             var service = new ReportingService(Server.Url);
 
@@ -353,7 +353,7 @@ namespace Dratavo.ServiceClients.Tests
         }
 
         [Fact]
-        public void S17_HostStatistics()
+        public void HostStatistics()
         {
             Server.Answer("GET /stats/host-stats?startTimestamp=100", "[{\"MachineName\":\"h1\",\"Timestamp\":100,\"UserCount\":7}]");
             Server.Answer("GET /stats/aggregate-stats?startTimestamp=100", "[{\"Timestamp\":100,\"UserCount\":9}]");
@@ -378,7 +378,7 @@ namespace Dratavo.ServiceClients.Tests
         }
 
         [Fact]
-        public void S18_TwitchInterop()
+        public void TwitchInterop()
         {
             Server.Answer("GET /twitch/bits/config", "{\"prefix\":\"cheer\"}");
             Server.Answer("GET /twitch/chat/c9/properties", "{\"slow\":30}");
@@ -391,7 +391,7 @@ namespace Dratavo.ServiceClients.Tests
         }
 
         [Fact]
-        public void S19_UserReports()
+        public void UserReports()
         {
             var response = new UserReportingService(Server.Url).Report(new UserReport { Type = UserReportType.PublicGroup, UserID = 4, Reason = "spam" });
 
@@ -400,7 +400,7 @@ namespace Dratavo.ServiceClients.Tests
         }
 
         [Fact]
-        public void S20_TokenFromTheProviderIsSentAsAHeader()
+        public void TokenFromTheProviderIsSentAsAHeader()
         {
             ServicesConfiguration.TokenProvider = new FixedToken();
             ServicesConfiguration.RefreshToken();
@@ -412,7 +412,7 @@ namespace Dratavo.ServiceClients.Tests
         }
 
         [Fact]
-        public void S21_LoggingThroughTheProvider()
+        public void LoggingThroughTheProvider()
         {
             var log = new RecordingLog();
             ServicesConfiguration.SetLogProvider(log);
@@ -432,7 +432,7 @@ namespace Dratavo.ServiceClients.Tests
         }
 
         [Fact]
-        public void S22_RequestSettings()
+        public void RequestSettings()
         {
             BaseWebServiceClient.Configuration = new ServicesConfiguration(10, "application/x-dratavo", "DratavoTests/1.0", true);
             ServicesConfiguration.DisableCertificateValidation();

@@ -9,8 +9,8 @@ using Xunit;
 
 namespace Dratavo.Bindings.Tests
 {
-    /// <summary>One test a job of the binding library (B1 to B10), through its public API.</summary>
-    public class JobTests
+    /// <summary>One test a use of the binding library, through its public API.</summary>
+    public class UsageTests
     {
         private static string Upper(string value) { return value.ToUpperInvariant(); }
         private static int Length(string value) { return value.Length; }
@@ -40,7 +40,7 @@ namespace Dratavo.Bindings.Tests
         }
 
         [Fact]
-        public void B1_PropertyPathSourceFollowsEachObjectAlongThePath()
+        public void PropertyPathSourceFollowsEachObjectAlongThePath()
         {
             var oslo = new Address { City = "Oslo" };
             var person = new Person { Address = oslo };
@@ -68,7 +68,7 @@ namespace Dratavo.Bindings.Tests
         }
 
         [Fact]
-        public void B2_BindingKeepsTargetInStepUntilUnbound()
+        public void BindingKeepsTargetInStepUntilUnbound()
         {
             var person = new Person { Name = "Ann" };
             var target = new RecordingTarget<string>();
@@ -103,7 +103,7 @@ namespace Dratavo.Bindings.Tests
         }
 
         [Fact]
-        public void B3_ConvertersTransformValues()
+        public void ConvertersTransformValues()
         {
             Assert.Equal(4, Converter.Create<int>(Math.Abs).Convert(-4));
             Assert.Equal(3, Converter.Create<string, int>(Length).Convert("abc"));
@@ -129,7 +129,7 @@ namespace Dratavo.Bindings.Tests
         }
 
         [Fact]
-        public async Task B4_AsyncConversionReachesTheTarget()
+        public async Task AsyncConversionReachesTheTarget()
         {
             var person = new Person { Name = "ann" };
             var seen = new List<int>();
@@ -149,7 +149,7 @@ namespace Dratavo.Bindings.Tests
         }
 
         [Fact]
-        public void B5_MultiBindingSourceCombinesItsSources()
+        public void MultiBindingSourceCombinesItsSources()
         {
             var person = new Person { Name = "ann", Age = 30 };
             var seen = new List<string>();
@@ -164,7 +164,7 @@ namespace Dratavo.Bindings.Tests
         }
 
         [Fact]
-        public void B6_DataContextsComposePaths()
+        public void DataContextsComposePaths()
         {
             var person = new Person { Address = new Address { City = "Oslo" } };
             var context = DataContext.Create(person, p => p.Address);
@@ -195,7 +195,7 @@ namespace Dratavo.Bindings.Tests
         }
 
         [Fact]
-        public void B7_BindingManagerRegistersBindingsAndHandsOutTheDispatcher()
+        public void BindingManagerRegistersBindingsAndHandsOutTheDispatcher()
         {
             var manager = BindingManager.Instance;
             var dispatcher = new QueueDispatcher();
@@ -223,7 +223,7 @@ namespace Dratavo.Bindings.Tests
         }
 
         [Fact]
-        public void B8_WeakEventsAndDelegatesCallLiveTargets()
+        public void WeakEventsAndDelegatesCallLiveTargets()
         {
             var counter = new Counter();
             var plain = new WeakEvent();
@@ -253,7 +253,7 @@ namespace Dratavo.Bindings.Tests
         }
 
         [Fact]
-        public void B9_ExpressionUtilityReadsPropertyPaths()
+        public void ExpressionUtilityReadsPropertyPaths()
         {
             Expression<Func<Person, string>> path = p => p.Address.City;
             var person = new Person { Address = new Address { City = "Oslo" } };
@@ -281,7 +281,7 @@ namespace Dratavo.Bindings.Tests
         }
 
         [Fact]
-        public async Task B10_UtilitiesDisposeOnceAndWrapResults()
+        public async Task UtilitiesDisposeOnceAndWrapResults()
         {
             var person = new Person { Address = new Address { City = "Oslo" } };
             var seen = new List<string>();
